@@ -23,8 +23,8 @@ namespace JointDesignUtils
     {
         m_DesignSystem = _DesignSystem;
         m_nNumberOfConnectedObjs = nNoConnObjs;
-        // Any design system other than EN takes the 1/16 inch tolerance.
-        if (m_DesignSystem == DesignSystem.EN)
+        // Any design system other than Metric takes the 1/16 inch tolerance.
+        if (m_DesignSystem == DesignSystem.Metric)
         {
             m_dSafetyTolerance = 2.0;  // in mm
         }

@@ -1,6 +1,10 @@
 using System;
 using AstSTEELAUTOMATIONLib;
 using DSCGEOMCOMLib;
+using IPoint3d = AstSTEELAUTOMATIONLib.IPoint3d;
+using IPlane = AstSTEELAUTOMATIONLib.IPlane;
+using IAugPolygon3d = AstSTEELAUTOMATIONLib.IAugPolygon3d;
+using ePolyValidity = AstSTEELAUTOMATIONLib.ePolyValidity;
 
 namespace JointDesignUtils
 {
@@ -16,7 +20,7 @@ namespace JointDesignUtils
          {
             double Ix = 0;
 
-            IPlane plane = new Plane();
+            IPlane plane = new plane();
             // The cutting plane passes through ptInt and is normal to the beam's start X axis, so
             // the section lies across the beam.
             plane.CreateFromPointAndNormal(ptInt, beam.PhysicalCSStart.XAxis);
@@ -148,7 +152,7 @@ namespace JointDesignUtils
 
                 // The inner rectangle is cut with the same strip so the two moduli stay
                 // consistent.
-                if (polyCroTemp.Validity == ePolyValidity.ePOLY_VALID)
+                if (polyCroTemp.Validity == ePolyValidity.kPolyValid)
                 {
                     polyArrTrim = polyCroTemp.Subtract(polyTempTop, 0);
 
@@ -183,7 +187,7 @@ namespace JointDesignUtils
                 if (polyArrTrim.Count > 0)
                     augPoly = polyArrTrim[0];
 
-                if (polyCroTemp.Validity == ePolyValidity.ePOLY_VALID)
+                if (polyCroTemp.Validity == ePolyValidity.kPolyValid)
                 {
                     polyArrTrim = polyCroTemp.Subtract(polyTempBot, 0);
 
@@ -200,7 +204,7 @@ namespace JointDesignUtils
 
             Ix = pfIx / yMax;
 
-            if(polyCroTemp.Validity == ePolyValidity.ePOLY_VALID)
+            if(polyCroTemp.Validity == ePolyValidity.kPolyValid)
             {
                 polyCroTemp.GetMomentsOfInertia(out double dfIx, out double dfIy, out double dfCXY, out
                                      IPoint3d dfCorPoint);

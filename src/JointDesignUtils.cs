@@ -5,10 +5,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 using AstSTEELAUTOMATIONLib;
-using Autodesk.AdvanceSteel.ConstructionDoc;
 using Autodesk.AdvanceSteel.DotNetRoots.UnitsNet;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
-using Autodesk.AdvanceSteel.ConnectionDesignBase;
 
 namespace JointDesignUtils
 {

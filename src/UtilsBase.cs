@@ -9,6 +9,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
+using StringFormats = JointDesignUtils;
 
 namespace JointDesignUtils
 {
@@ -79,7 +80,7 @@ namespace JointDesignUtils
             JointDesignReportBase report,
             StressModuleJoint joint,
             INodeStressAppModule module,
-            JointDesignReportBase.eDetailedReportFormat format,
+            eDetailedReportFormat format,
             string[] caseName)
         {
             // Any non-empty case list is accepted without further checks; the arrays in
@@ -95,7 +96,7 @@ namespace JointDesignUtils
                 report.Description = null;
                 report.AddDescription(title);
                 report.Description[0].AddParagraph(sTolerate, ParagraphStatus.PS_HIGHLIGHT);
-                if (format == JointDesignReportBase.eDetailedReportFormat.HTML)
+                if (format == eDetailedReportFormat.HTML)
                     report.GenerateDetailedRTFReport(joint.GetModuleOutputFileName(module) + ".rtf");
                 else report.GenerateDetailedReport(joint.GetModuleOutputFileName(module) + ".html");
             }
@@ -138,7 +139,7 @@ namespace JointDesignUtils
         public static bool addJointDetailPictures(JointDesignReportBase report,
             AstSTEELAUTOMATIONLib.StressModuleJoint pJoint,
             AstSTEELAUTOMATIONLib.INodeStressAppModule NSAModule,
-            JointDesignReportBase.eDetailedReportFormat reportFormat,
+            eDetailedReportFormat reportFormat,
             string designModuleInternalName)
         {
 
@@ -167,7 +168,7 @@ namespace JointDesignUtils
         JointDesignReportBase report,
         StressModuleJoint pJoint,
         INodeStressAppModule NSAModule,
-        JointDesignReportBase.eDetailedReportFormat reportFormat,
+        eDetailedReportFormat reportFormat,
         string pictureType)
         {
 
@@ -259,7 +260,7 @@ namespace JointDesignUtils
                     string extension = ".bmp";
                     // HTML reports get JPEG, other formats BMP; the file name is
                     // <output>_<type>_<n> with n counting only files actually written.
-                    if (reportFormat == JointDesignReportBase.eDetailedReportFormat.HTML)
+                    if (reportFormat == eDetailedReportFormat.HTML)
                         extension = ".jpg";
 
                     string pictureFileName = fileName + "_" +  pictureType;
@@ -268,7 +269,7 @@ namespace JointDesignUtils
                     pictureFileName = pictureFileName + "_" + sIndex + extension;
 
 
-                    if (reportFormat == JointDesignReportBase.eDetailedReportFormat.HTML)
+                    if (reportFormat == eDetailedReportFormat.HTML)
                         red_square.Save(pictureFileName, ImageFormat.Jpeg);
                     else red_square.Save(pictureFileName, ImageFormat.Bmp);
 
