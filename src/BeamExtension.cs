@@ -179,11 +179,11 @@ public static class BeamExtension
                     }
                     else if (1.37 * Math.Sqrt(Knu_b * E / Fy) > Yc_b / tw)
                     {
-                        ratio_X = 1.51 * E * Knu_b / (Math.Pow(Yc_b / tw, 2) * Fy);
+                        ratio_X = 1.10 * Math.Sqrt(Knu_b * E / Fy) / (Yc_b / tw);
                     }
                     else
                     {
-                        ratio_X = 1.10 * Math.Sqrt(Knu_b * E / Fy) / (Yc_b / tw);
+                        ratio_X = 1.51 * E * Knu_b / (Math.Pow(Yc_b / tw, 2) * Fy);
                     }
                         break;
 
@@ -204,11 +204,11 @@ public static class BeamExtension
                     }
                     else if (1.37 * Math.Sqrt(Knu_bT * E / Fy) > Yc_b / tw)
                     {
-                        ratio_X = 1.51 * E * Knu_bT / (Math.Pow(Yc_b / tw, 2) * Fy);
+                        ratio_X = 1.10 * Math.Sqrt(Knu_bT * E / Fy) / (Yc_b / tw);
                     }
                     else
                     {
-                        ratio_X = 1.10 * Math.Sqrt(Knu_bT * E / Fy) / (Yc_b / tw);
+                        ratio_X = 1.51 * E * Knu_bT / (Math.Pow(Yc_b / tw, 2) * Fy);
                     }
                     break;
             }

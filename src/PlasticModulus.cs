@@ -475,17 +475,17 @@ public static class PlasticModulus
             case "D":
                 foreach (var info in infos)
                 {
-                    // For a solid round section, Wpl = d^3/6. Radius is used here as the size, so
-                    // the result depends on what GetPolygonData stores as Radius.
-                    dWpl += Math.Pow(info.Radius, 3) / 6;
+                    // For a solid round section, Wpl = d^3/6, with d twice the radius that
+                    // GetPolygonData stores.
+                    dWpl += Math.Pow(2 * info.Radius, 3) / 6;
                 }
                 break;
             case "O":
                 foreach (var info in infos)
                 {
                     // Hollow round: d^3/6*(1-(1-2t/d)^3). Thickness comes from ModuleData and must
-                    // be less than half the size used, or the bracket goes negative.
-                    dWpl += Math.Pow(info.Radius, 3) / 6 * (1 - Math.Pow((1 - (2 * data.thickness) / info.Radius), 3));
+                    // be less than half the diameter, or the bracket goes negative.
+                    dWpl += Math.Pow(2 * info.Radius, 3) / 6 * (1 - Math.Pow((1 - (2 * data.thickness) / (2 * info.Radius)), 3));
                 }
                 break;
             default:

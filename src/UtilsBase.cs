@@ -97,8 +97,8 @@ namespace JointDesignUtils
                 report.AddDescription(title);
                 report.Description[0].AddParagraph(sTolerate, ParagraphStatus.PS_HIGHLIGHT);
                 if (format == eDetailedReportFormat.HTML)
-                    report.GenerateDetailedRTFReport(joint.GetModuleOutputFileName(module) + ".rtf");
-                else report.GenerateDetailedReport(joint.GetModuleOutputFileName(module) + ".html");
+                    report.GenerateDetailedReport(joint.GetModuleOutputFileName(module) + ".html");
+                else report.GenerateDetailedRTFReport(joint.GetModuleOutputFileName(module) + ".rtf");
             }
 
             // The text warning file is written in every failing case, even when there was no
