@@ -95,6 +95,11 @@ namespace AstSTEELAUTOMATIONLib
     {
         void CreateFromVectorAndPoint(IPoint3d point, IVector3d direction);
         void CreateFromPoints(IPoint3d pt1, IPoint3d pt2);
+        /// <summary>
+        /// A point of the line and its direction (read by the beam stand-in's modeler).
+        /// </summary>
+        IPoint3d Origin { get; }
+        IVector3d Direction { get; }
     }
 
     /// <summary>
@@ -346,6 +351,417 @@ namespace AstSTEELAUTOMATIONLib
     {
         string ModuleName { get; }
         StressModuleJoint Joint { get; }
+    }
+
+    #endregion
+
+    #region Host object classes
+
+    /// <summary>
+    /// A straight prismatic beam from ptStart to ptEnd (its system line) with the profile centred
+    /// on it. Its XAxis runs along the beam; for a beam not vertical its ZAxis is the world Z made
+    /// perpendicular to the beam, and YAxis = ZAxis × XAxis. Profile coordinates map to the world
+    /// as start + x·YAxis + y·ZAxis + z·XAxis.
+    /// </summary>
+    public class Beam : IBeam
+    {
+        private readonly string m_sName;
+        private readonly IProfType m_prof;
+        private readonly string m_sMaterial;
+        private readonly double[] m_adStart;
+        private readonly double[] m_adX;
+        private readonly double[] m_adY;
+        private readonly double[] m_adZ;
+        private readonly double m_dfLength;
+        private readonly List<eClassType> m_aKinds;
+
+        /// <summary>
+        /// The profType is a DSCPROFILESACCESSCOMLib.ProfType (its outline gives the body); kinds
+        /// are the classes IsKindOf answers.
+        /// </summary>
+        public Beam(string sName, IProfType profType, string sMaterial, IPoint3d ptStart, IPoint3d ptEnd, params eClassType[] kinds)
+        {
+            m_sName = sName;
+            m_prof = profType;
+            m_sMaterial = sMaterial;
+            m_aKinds = new List<eClassType>(kinds);
+            m_adStart = new[] { ptStart.x, ptStart.y, ptStart.z };
+            double[] adDir = { ptEnd.x - ptStart.x, ptEnd.y - ptStart.y, ptEnd.z - ptStart.z };
+            m_dfLength = Math.Sqrt(Dot(adDir, adDir));
+            m_adX = Scale(adDir, 1 / m_dfLength);
+            // The world Z without its part along the beam; world X for a vertical beam.
+            double[] adUp = Math.Abs(m_adX[2]) > 1 - 1e-9 ? new double[] { 1, 0, 0 } : new double[] { 0, 0, 1 };
+            double[] adZ = Add(adUp, Scale(m_adX, -Dot(adUp, m_adX)));
+            m_adZ = Scale(adZ, 1 / Math.Sqrt(Dot(adZ, adZ)));
+            m_adY = new[]
+            {
+                m_adZ[1] * m_adX[2] - m_adZ[2] * m_adX[1],
+                m_adZ[2] * m_adX[0] - m_adZ[0] * m_adX[2],
+                m_adZ[0] * m_adX[1] - m_adZ[1] * m_adX[0]
+            };
+        }
+
+        /// <summary>
+        /// Adds a class that IsKindOf answers.
+        /// </summary>
+        protected void AddKind(eClassType kind)
+        {
+            m_aKinds.Add(kind);
+        }
+
+        public string Name => m_sName;
+        public string Material => m_sMaterial;
+        public ICS3d PhysicalCSStart => MakeCS(0, m_adX, m_adY, m_adZ);
+        public ICS3d PhysicalCSMid => MakeCS(m_dfLength / 2, m_adX, m_adY, m_adZ);
+        public ICS3d PhysicalCSEnd => MakeCS(m_dfLength, m_adX, m_adY, m_adZ);
+
+        public bool IsKindOf(eClassType type)
+        {
+            return m_aKinds.Contains(type);
+        }
+
+        public IMatrix3d GetMatProf2WCS()
+        {
+            return MakeCS(0, m_adY, m_adZ, m_adX).Matrix3d;
+        }
+
+        public IProfType getProfType()
+        {
+            return m_prof;
+        }
+
+        /// <summary>
+        /// The body, whatever the context: the profile's outline (and its hollow) along the beam.
+        /// </summary>
+        public IAstModeler getAstModeler(eBodyContext context)
+        {
+            return new BeamModeler(this);
+        }
+
+        /// <summary>
+        /// The projection of point on the system line, kept between the ends when bWithinBeam.
+        /// </summary>
+        public IPoint3d getClosestPointToSystemline(IPoint3d point, bool bWithinBeam)
+        {
+            double dfStation = Station(point);
+            if (bWithinBeam)
+                dfStation = Math.Max(0, Math.Min(m_dfLength, dfStation));
+            double[] ad = Add(m_adStart, Scale(m_adX, dfStation));
+            return NewPoint(ad[0], ad[1], ad[2]);
+        }
+
+        /// <summary>
+        /// The profile's outer outline across the beam at point's station, in world coordinates
+        /// (the plane is taken as perpendicular to the beam through point); empty beyond the ends.
+        /// </summary>
+        public IAugPolygonsArray getOuterAugPolygonsAtPlane(eBodyContext context, IPlane plane, IPoint3d point, double tol)
+        {
+            IAugPolygonsArray aPolys = new DSCGEOMCOMLib.AugPolygonsArray();
+            double dfStation = Station(point);
+            if (dfStation < -tol || dfStation > m_dfLength + tol)
+                return aPolys;
+            IAugPolygon3d poly = Profile.getOutline();
+            poly.TransformBy(MakeCS(dfStation, m_adY, m_adZ, m_adX).Matrix3d);
+            aPolys.Add(poly);
+            return aPolys;
+        }
+
+        internal DSCPROFILESACCESSCOMLib.ProfType Profile => (DSCPROFILESACCESSCOMLib.ProfType)m_prof;
+
+        internal double Length => m_dfLength;
+
+        /// <summary>
+        /// The distance along the beam from its start to point's projection.
+        /// </summary>
+        internal double Station(IPoint3d point)
+        {
+            return Dot(new[] { point.x - m_adStart[0], point.y - m_adStart[1], point.z - m_adStart[2] }, m_adX);
+        }
+
+        private ICS3d MakeCS(double dfStation, double[] adX, double[] adY, double[] adZ)
+        {
+            double[] ad = Add(m_adStart, Scale(m_adX, dfStation));
+            ICS3d cs = new DSCGEOMCOMLib.CS3d();
+            cs.Origin = NewPoint(ad[0], ad[1], ad[2]);
+            cs.XAxis = NewVector(adX);
+            cs.YAxis = NewVector(adY);
+            cs.ZAxis = NewVector(adZ);
+            return cs;
+        }
+
+        internal static IPoint3d NewPoint(double dfX, double dfY, double dfZ)
+        {
+            IPoint3d pt = new DSCGEOMCOMLib.Point3d();
+            pt.Create(dfX, dfY, dfZ);
+            return pt;
+        }
+
+        internal static IVector3d NewVector(double[] ad)
+        {
+            IVector3d v = new DSCGEOMCOMLib.Vector3d();
+            v.Create(ad[0], ad[1], ad[2]);
+            return v;
+        }
+
+        private static double Dot(double[] ad1, double[] ad2) => ad1[0] * ad2[0] + ad1[1] * ad2[1] + ad1[2] * ad2[2];
+        private static double[] Add(double[] ad1, double[] ad2) => new[] { ad1[0] + ad2[0], ad1[1] + ad2[1], ad1[2] + ad2[2] };
+        private static double[] Scale(double[] ad, double df) => new[] { ad[0] * df, ad[1] * df, ad[2] * df };
+    }
+
+    /// <summary>
+    /// A beam's body, intersected with lines that lie across the beam.
+    /// </summary>
+    internal class BeamModeler : IAstModeler
+    {
+        private readonly Beam m_beam;
+
+        public BeamModeler(Beam beam)
+        {
+            m_beam = beam;
+        }
+
+        /// <summary>
+        /// Where the line crosses the outline's edges and the hollow's, in world coordinates. Only
+        /// a line in a section across the beam, within its length, is intersected; others give none.
+        /// </summary>
+        public IPoint3dArray intersectWithLine(ILine3d line)
+        {
+            IPoint3dArray aResult = new DSCGEOMCOMLib.Point3dArray();
+            IMatrix3d matProf2WCS = m_beam.GetMatProf2WCS();
+            IPoint3d pt0 = new DSCGEOMCOMLib.Point3d();
+            IPoint3d pt1 = new DSCGEOMCOMLib.Point3d();
+            pt0.setFrom(line.Origin);
+            pt1.setFrom(line.Origin);
+            pt1.Add(line.Direction);
+            pt0.TransformBy(matProf2WCS.Inverse);
+            pt1.TransformBy(matProf2WCS.Inverse);
+            double dfStation = pt0.z;
+            if (Math.Abs(pt1.z - dfStation) > 1e-6 || dfStation < -1e-6 || dfStation > m_beam.Length + 1e-6)
+                return aResult;
+            pt0.z = 0;
+            pt1.z = 0;
+            ILine3d lineProf = new DSCGEOMCOMLib.Line3d();
+            lineProf.CreateFromPoints(pt0, pt1);
+            foreach (IAugPolygon3d poly in new[] { m_beam.Profile.getOutline(), m_beam.Profile.getInnerOutline() })
+            {
+                if (poly == null)
+                    continue;
+                IPoint3dArray aPts = poly.IntersectWithCurve(lineProf);
+                for (int i = 0; i < aPts.Count; i++)
+                {
+                    IPoint3d pt = Beam.NewPoint(aPts[i].x, aPts[i].y, dfStation);
+                    pt.TransformBy(matProf2WCS);
+                    aResult.Add(pt);
+                }
+            }
+            return aResult;
+        }
+    }
+
+    /// <summary>
+    /// A tapered beam; here prismatic like Beam. IsKindOf also answers ASTTBEAM_CLASS.
+    /// </summary>
+    public class TaperedBeam : Beam, ITaperedBeam
+    {
+        public TaperedBeam(string sName, IProfType profType, string sMaterial, IPoint3d ptStart, IPoint3d ptEnd, params eClassType[] kinds)
+            : base(sName, profType, sMaterial, ptStart, ptEnd, kinds)
+        {
+            AddKind(eClassType.ASTTBEAM_CLASS);
+        }
+    }
+
+    /// <summary>
+    /// A plate: name, length, width and material; IsKindOf answers ASTPLATE_CLASS only. The slab,
+    /// wall and footing derive from it, each answering its own class only.
+    /// </summary>
+    public class Plate : IPlate
+    {
+        private readonly eClassType m_nClass;
+        private readonly string m_sName;
+        private readonly double m_dfLength;
+        private readonly double m_dfWidth;
+        private readonly string m_sMaterial;
+
+        public Plate(string sName, double dfLength, double dfWidth, string sMaterial)
+            : this(eClassType.ASTPLATE_CLASS, sName, dfLength, dfWidth, sMaterial)
+        {
+        }
+
+        protected Plate(eClassType nClass, string sName, double dfLength, double dfWidth, string sMaterial)
+        {
+            m_nClass = nClass;
+            m_sName = sName;
+            m_dfLength = dfLength;
+            m_dfWidth = dfWidth;
+            m_sMaterial = sMaterial;
+        }
+
+        public string Name => m_sName;
+        public double Length => m_dfLength;
+        public double Width => m_dfWidth;
+        public string Material => m_sMaterial;
+
+        public bool IsKindOf(eClassType type)
+        {
+            return type == m_nClass;
+        }
+    }
+
+    public class Slab : Plate, ISlab
+    {
+        public Slab(string sName, double dfLength, double dfWidth, string sMaterial)
+            : base(eClassType.ASTSLAB_CLASS, sName, dfLength, dfWidth, sMaterial)
+        {
+        }
+    }
+
+    public class Wall : Plate, IWall
+    {
+        public Wall(string sName, double dfLength, double dfWidth, string sMaterial)
+            : base(eClassType.ASTWALL_CLASS, sName, dfLength, dfWidth, sMaterial)
+        {
+        }
+    }
+
+    public class FootingIsolated : Plate, IFootingIsolated
+    {
+        public FootingIsolated(string sName, double dfLength, double dfWidth, string sMaterial)
+            : base(eClassType.ASTFOOTING_CLASS, sName, dfLength, dfWidth, sMaterial)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An external connection element: getCS() gives a system at the world origin whose XAxis and
+    /// YAxis lengths are the element's length and width. IsKindOf answers ASTEXTERNALCE_CLASS.
+    /// </summary>
+    public class ExternalConElement : IExternalConElement
+    {
+        private readonly string m_sName;
+        private readonly double m_dfLength;
+        private readonly double m_dfWidth;
+        private readonly string m_sMaterial;
+
+        public ExternalConElement(string sName, double dfLength, double dfWidth, string sMaterial)
+        {
+            m_sName = sName;
+            m_dfLength = dfLength;
+            m_dfWidth = dfWidth;
+            m_sMaterial = sMaterial;
+        }
+
+        public string Name => m_sName;
+        public string Material => m_sMaterial;
+
+        public bool IsKindOf(eClassType type)
+        {
+            return type == eClassType.ASTEXTERNALCE_CLASS;
+        }
+
+        public ICS3d getCS()
+        {
+            ICS3d cs = new DSCGEOMCOMLib.CS3d();
+            cs.Origin = Beam.NewPoint(0, 0, 0);
+            cs.XAxis = Beam.NewVector(new[] { m_dfLength, 0, 0 });
+            cs.YAxis = Beam.NewVector(new[] { 0, m_dfWidth, 0 });
+            cs.ZAxis = Beam.NewVector(new double[] { 0, 0, 1 });
+            return cs;
+        }
+    }
+
+    /// <summary>
+    /// A joint: its name, location, input objects with their host IDs, parameters, and the data
+    /// its design modules store.
+    /// </summary>
+    public class StressModuleJoint
+    {
+        private readonly string m_sJointName;
+        private readonly IPoint3d m_ptLocation;
+        private readonly string m_sOutputFolder;
+        private readonly List<IAstObject> m_aInputObjects = new();
+        private readonly Dictionary<IAstObject, string> m_aObjectIDs = new();
+        private readonly Dictionary<string, object> m_aParameters = new();
+        private readonly Dictionary<(string, string), object> m_aModuleData = new();
+
+        public StressModuleJoint(string sJointName, IPoint3d ptLocation, string sOutputFolder)
+        {
+            m_sJointName = sJointName;
+            m_ptLocation = ptLocation;
+            m_sOutputFolder = sOutputFolder;
+        }
+
+        public string JointName => m_sJointName;
+        public IPoint3d Location => m_ptLocation;
+        public IReadOnlyList<IAstObject> InputObjects => m_aInputObjects;
+
+        public void AddInputObject(IAstObject obj, string sID)
+        {
+            m_aInputObjects.Add(obj);
+            m_aObjectIDs[obj] = sID;
+        }
+
+        /// <summary>
+        /// The host ID of the object; "" when unknown.
+        /// </summary>
+        public string GetObjectID(IAstObject obj)
+        {
+            return m_aObjectIDs.TryGetValue(obj, out string sID) ? sID : "";
+        }
+
+        /// <summary>
+        /// Sets a parameter: a boxed int, double or string.
+        /// </summary>
+        public void SetParameter(string sName, object value)
+        {
+            m_aParameters[sName] = value;
+        }
+
+        /// <summary>
+        /// The parameter's value; null when the joint has none.
+        /// </summary>
+        public object GetParameter(string sName)
+        {
+            return m_aParameters.TryGetValue(sName, out object value) ? value : null;
+        }
+
+        /// <summary>
+        /// The module's output path without extension: the output folder's JointName_ModuleName.
+        /// </summary>
+        public string GetModuleOutputFileName(INodeStressAppModule module)
+        {
+            return System.IO.Path.Combine(m_sOutputFolder, m_sJointName + "_" + module.ModuleName);
+        }
+
+        public void SetJointNSAModuleSpecificData(INodeStressAppModule module, object value, string sKey)
+        {
+            m_aModuleData[(module.ModuleName, sKey)] = value;
+        }
+
+        /// <summary>
+        /// The value the module stored under the key; null if absent.
+        /// </summary>
+        public object GetJointNSAModuleSpecificData(INodeStressAppModule module, string sKey)
+        {
+            return m_aModuleData.TryGetValue((module.ModuleName, sKey), out object value) ? value : null;
+        }
+    }
+
+    /// <summary>
+    /// A design module working on a joint.
+    /// </summary>
+    public class NodeStressAppModule : INodeStressAppModule
+    {
+        private readonly string m_sModuleName;
+        private readonly StressModuleJoint m_joint;
+
+        public NodeStressAppModule(string sModuleName, StressModuleJoint joint)
+        {
+            m_sModuleName = sModuleName;
+            m_joint = joint;
+        }
+
+        public string ModuleName => m_sModuleName;
+        public StressModuleJoint Joint => m_joint;
     }
 
     #endregion
