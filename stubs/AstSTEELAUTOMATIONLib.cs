@@ -572,7 +572,7 @@ namespace AstSTEELAUTOMATIONLib
 
     /// <summary>
     /// A plate: name, length, width and material; IsKindOf answers ASTPLATE_CLASS only. The slab,
-    /// wall and footing derive from it, each answering its own class only.
+    /// wall, footing and external element derive from it, each answering its own class only.
     /// </summary>
     public class Plate : IPlate
     {
@@ -635,35 +635,19 @@ namespace AstSTEELAUTOMATIONLib
     /// An external connection element: getCS() gives a system at the world origin whose XAxis and
     /// YAxis lengths are the element's length and width. IsKindOf answers ASTEXTERNALCE_CLASS.
     /// </summary>
-    public class ExternalConElement : IExternalConElement
+    public class ExternalConElement : Plate, IExternalConElement
     {
-        private readonly string m_sName;
-        private readonly double m_dfLength;
-        private readonly double m_dfWidth;
-        private readonly string m_sMaterial;
-
         public ExternalConElement(string sName, double dfLength, double dfWidth, string sMaterial)
+            : base(eClassType.ASTEXTERNALCE_CLASS, sName, dfLength, dfWidth, sMaterial)
         {
-            m_sName = sName;
-            m_dfLength = dfLength;
-            m_dfWidth = dfWidth;
-            m_sMaterial = sMaterial;
-        }
-
-        public string Name => m_sName;
-        public string Material => m_sMaterial;
-
-        public bool IsKindOf(eClassType type)
-        {
-            return type == eClassType.ASTEXTERNALCE_CLASS;
         }
 
         public ICS3d getCS()
         {
             ICS3d cs = new DSCGEOMCOMLib.CS3d();
             cs.Origin = Beam.NewPoint(0, 0, 0);
-            cs.XAxis = Beam.NewVector(new[] { m_dfLength, 0, 0 });
-            cs.YAxis = Beam.NewVector(new[] { 0, m_dfWidth, 0 });
+            cs.XAxis = Beam.NewVector(new[] { Length, 0, 0 });
+            cs.YAxis = Beam.NewVector(new[] { 0, Width, 0 });
             cs.ZAxis = Beam.NewVector(new double[] { 0, 0, 1 });
             return cs;
         }
