@@ -574,8 +574,8 @@ namespace DSCGEOMCOMLib
         /// </summary>
         public IAugPolygonsArray SeparateByPolyline(IAugPolyline3d polyline, double tol)
         {
-            List<IPoint3d> aLine = ((AugPolyline3d)polyline).m_aPts.m_aItems;
-            IPoint3d pt1 = aLine[0], pt2 = aLine[^1];
+            IPoint3dArray aLine = ((AugPolyline3d)polyline).Points;
+            IPoint3d pt1 = aLine[0], pt2 = aLine[aLine.Count - 1];
             Extents ext = (Extents)Extents;
             ext.Extend(pt1.x, pt1.y, 0);
             ext.Extend(pt2.x, pt2.y, 0);
@@ -794,26 +794,14 @@ namespace DSCGEOMCOMLib
     /// </summary>
     public class AugPolyline3d : IAugPolyline3d
     {
-        internal readonly Point3dArray m_aPts = new();
-        internal readonly VertexInfoArray m_aInfos = new();
+        // The vertices and infos, held as a polygon's (the polyline is not closed by them).
+        private readonly AugPolygon3d m_Vertices = new();
 
-        public void AppendVertex(IPoint3d vertex) => AppendNewVertex(vertex, new vertexInfo());
+        public void AppendVertex(IPoint3d vertex) => m_Vertices.AppendVertex(vertex);
 
-        public void AppendNewVertex(IPoint3d vertex, IVertexInfo info)
-        {
-            Point3d pt = new();
-            pt.setFrom(vertex);
-            vertexInfo vi = new();
-            vi.setFrom(info);
-            m_aPts.Add(pt);
-            m_aInfos.Add(vi);
-        }
+        public void AppendNewVertex(IPoint3d vertex, IVertexInfo info) => m_Vertices.AppendNewVertex(vertex, info);
 
-        public void Clear()
-        {
-            m_aPts.m_aItems.Clear();
-            m_aInfos.m_aItems.Clear();
-        }
+        public void Clear() => m_Vertices.setFrom(new AugPolygon3d());
 
         /// <summary>
         /// A new polygon of these vertices and infos, in their order.
@@ -821,11 +809,10 @@ namespace DSCGEOMCOMLib
         public IAugPolygon3d CreatePolygon()
         {
             AugPolygon3d poly = new();
-            for (int i = 0; i < m_aPts.Count; i++)
-            {
-                poly.AppendNewVertex(m_aPts[i], m_aInfos[i]);
-            }
+            poly.setFrom(m_Vertices);
             return poly;
         }
+
+        internal IPoint3dArray Points => m_Vertices.Vertices;
     }
 }

@@ -169,36 +169,32 @@ namespace DSCPROFILESACCESSCOMLib
             }
         }
 
-        private static IAugPolygon3d Polygon(params double[] aCoords)
+        /// <summary>
+        /// A polygon of straight edges through the given (x, y) pairs, at z = 0.
+        /// </summary>
+        public static IAugPolygon3d Polygon(params double[] aCoords)
         {
             IAugPolygon3d poly = new DSCGEOMCOMLib.AugPolygon3d();
             for (int i = 0; i < aCoords.Length; i += 2)
-                poly.AppendVertex(Point(aCoords[i], aCoords[i + 1]));
+                poly.AppendVertex(Beam.NewPoint(aCoords[i], aCoords[i + 1], 0));
             return poly;
         }
 
         /// <summary>
         /// A full circle: one vertex whose edge is an arc about the origin.
         /// </summary>
-        private static IAugPolygon3d Circle(double dfRadius)
+        public static IAugPolygon3d Circle(double dfRadius)
         {
             IVertexInfo info = new DSCGEOMCOMLib.vertexInfo();
             IVector3d vNormal = new DSCGEOMCOMLib.Vector3d();
             vNormal.Create(0, 0, 1);
             info.Type = eVertexInfoType.kArc;
-            info.Center = Point(0, 0);
+            info.Center = Beam.NewPoint(0, 0, 0);
             info.Normal = vNormal;
             info.Radius = dfRadius;
             IAugPolygon3d poly = new DSCGEOMCOMLib.AugPolygon3d();
-            poly.AppendNewVertex(Point(dfRadius, 0), info);
+            poly.AppendNewVertex(Beam.NewPoint(dfRadius, 0, 0), info);
             return poly;
-        }
-
-        private static IPoint3d Point(double dfX, double dfY)
-        {
-            IPoint3d pt = new DSCGEOMCOMLib.Point3d();
-            pt.Create(dfX, dfY, 0);
-            return pt;
         }
     }
 }

@@ -22,36 +22,6 @@ namespace JointDesignUtils.Tests
         }
 
         /// <summary>
-        /// A polygon of straight edges through the given (x, y) pairs.
-        /// </summary>
-        public static IAugPolygon3d Polygon(params double[] adfXY)
-        {
-            IAugPolygon3d polygon = new DSCGEOMCOMLib.AugPolygon3d();
-            for (int i = 0; i < adfXY.Length; i += 2)
-            {
-                polygon.AppendVertex(Point(adfXY[i], adfXY[i + 1]));
-            }
-            return polygon;
-        }
-
-        /// <summary>
-        /// A full circle: one vertex with an arc about the centre.
-        /// </summary>
-        public static IAugPolygon3d Circle(double dfRadius)
-        {
-            IVertexInfo info = new DSCGEOMCOMLib.vertexInfo();
-            info.Type = eVertexInfoType.kArc;
-            info.Center = Point(0, 0);
-            info.Radius = dfRadius;
-            IVector3d vNormal = new DSCGEOMCOMLib.Vector3d();
-            vNormal.Create(0, 0, 1);
-            info.Normal = vNormal;
-            IAugPolygon3d circle = new DSCGEOMCOMLib.AugPolygon3d();
-            circle.AppendNewVertex(Point(dfRadius, 0), info);
-            return circle;
-        }
-
-        /// <summary>
         /// A 6 m beam along world X of a profile in the stand-in's table, in S355 unless told.
         /// </summary>
         public static Beam MakeBeam(string sFamily, string sName, string sMaterial = "S355", params eClassType[] kinds)
