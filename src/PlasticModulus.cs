@@ -502,8 +502,7 @@ public static class PlasticModulus
     }
 
     /// <summary>
-    /// The stored merged entry is written at i-1, and the match is checked against polyDataList[j]
-    /// rather than tmpList[j]. Both indexes depend on the list order produced by SplitPolygon.
+    /// Strips at the same level are merged into the kept strip they match, adding their widths.
     /// </summary>
     private static void MergePolygonsData(ref List<PolygonData> polyDataList)
     {
@@ -516,16 +515,16 @@ public static class PlasticModulus
             bool bAbsent = false;
             for (int j = 0; j < tmpList.Count; j++)
             {
-                if (Utils.Equals(polyDataList[i].GravityPoint.x, polyDataList[j].GravityPoint.x))
+                if (Utils.Equals(polyDataList[i].GravityPoint.x, tmpList[j].GravityPoint.x))
                 {
                     bAbsent = true;
                     PolygonData newData = new()
                     {
                         Height = polyDataList[i].Height,
-                        Width = polyDataList[i].Width + polyDataList[j].Width,
+                        Width = polyDataList[i].Width + tmpList[j].Width,
                         GravityPoint = polyDataList[i].GravityPoint
                     };
-                    tmpList[i - 1] = newData;
+                    tmpList[j] = newData;
                     break;
                 }
             }

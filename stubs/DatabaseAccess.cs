@@ -57,12 +57,6 @@ namespace Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess
         /// <summary>Adds or replaces a default read by class and name.</summary>
         public void SetDefault(int defaultClass, string name, object value) => m_aDefaultsByClass[(defaultClass, name)] = value;
 
-        /// <summary>Adds or replaces the anchor defaults stored under key.</summary>
-        public void SetAnchorDefaults(int key, string type, string assembly, string grade, double diameter, double length)
-        {
-            m_aAnchors[key] = (type, assembly, grade, diameter, length);
-        }
-
         private static object Find<TKey>(Dictionary<TKey, object> table, TKey key)
         {
             return table.TryGetValue(key, out object value) ? value : null;
@@ -152,16 +146,11 @@ namespace Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess
         /// <summary>The EC3 text of a resource key, or null when absent.</summary>
         public string getResourceValueEC3(string key) => m_aResourcesEC3.TryGetValue(key, out string s) ? s : null;
 
-        public void SetResourceValue(string key, string value) => m_aResources[key] = value;
-        public void SetResourceValueEC3(string key, string value) => m_aResourcesEC3[key] = value;
-
         /// <summary>The picture types of a design module; empty when it has none.</summary>
         public string[] GetJointDesignReportPictures(string moduleName)
         {
             return m_aPictures.TryGetValue(moduleName, out string[] names) ? (string[])names.Clone() : new string[0];
         }
-
-        public void SetJointDesignReportPictures(string moduleName, string[] pictures) => m_aPictures[moduleName] = pictures;
 
         /// <summary>
         /// The descriptions, parameter expressions and unit types of the module named by prefix
