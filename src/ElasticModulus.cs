@@ -59,7 +59,7 @@ namespace JointDesignUtils
                IAugPolygon3d polyCroTemp = new AugPolygon3d();
 
             // For beam objects only, a rectangle is built from the inner intersection distances
-            // along the mid Y and Z axes; its modulus is later subtracted from the outer
+            // along the mid Y and Z axes; its inertia is later taken off the outer
             // section's.
             if(beam.IsKindOf(eClassType.BEAM_CLASS))
             {
@@ -209,12 +209,16 @@ namespace JointDesignUtils
                 polyCroTemp.GetMomentsOfInertia(out double dfIx, out double dfIy, out double dfCXY, out
                                      IPoint3d dfCorPoint);
 
-                yMax = Math.Max(polyCroTemp.Extents.MaxPoint.y - dfCorPoint.y, dfCorPoint.y - 
-                            polyCroTemp.Extents.MinPoint.y);
+                // The rectangle's inertia is taken off the outer section's about the net centroid,
+                // and the net inertia is divided by the outer extreme distance from that centroid.
+                double dfAreaOut = 0, dfAreaIn = 0;
+                augPoly.GetGravityCenter(ref dfAreaOut);
+                polyCroTemp.GetGravityCenter(ref dfAreaIn);
+                double dfYc = (dfAreaOut * CorPoint.y - dfAreaIn * dfCorPoint.y) / (dfAreaOut - dfAreaIn);
 
-                // Modulus here is inertia over extreme distance, and the rectangle's value is
-                // taken off the outer section's.
-                Ix -= dfIx / yMax;
+                yMax = Math.Max(augPoly.Extents.MaxPoint.y - dfYc, dfYc - augPoly.Extents.MinPoint.y);
+
+                Ix = (pfIx + dfAreaOut * Math.Pow(CorPoint.y - dfYc, 2) - dfIx - dfAreaIn * Math.Pow(dfCorPoint.y - dfYc, 2)) / yMax;
             }
             return Ix;
          }
