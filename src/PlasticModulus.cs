@@ -323,7 +323,7 @@ public static class PlasticModulus
                 }
                 else
                 {
-                    for (int i = 0; i < retPts.Count - 2; i++)
+                    for (int i = 0; i < retPts.Count / 2; i++)
                     {
                         sumDist = sumDist + retPts[i * 2].DistanceTo(retPts[i * 2 + 1]);
                     }
@@ -361,7 +361,7 @@ public static class PlasticModulus
                     deltaMove = (dArea1 - (dArea1 + dArea2) / 2) / sumDist;
                     IPoint3d movingPoint = (IPoint3d)new DSCGEOMCOMLib.Point3d();
                     movingPoint.setFrom(p1);
-                    movingPoint.y -= deltaMove;
+                    movingPoint.y += deltaMove;
                     double deltaMove2 = deltaMove;
                     for (int i = 2; i < iterationCount; i++)
                     {
@@ -400,10 +400,9 @@ public static class PlasticModulus
             }
         }
 
-        // A modulus is only produced when the areas match within Utils.Equals tolerance. If the
-        // loop stopped on the 0.1 band or on the iteration limit without that match, the result
-        // stays 0.
-        if (Utils.Equals(dArea1, dArea2))
+        // A modulus is only produced when the areas match within the loop's 0.1. If the loop
+        // stopped on the iteration limit without that match, the result stays 0.
+        if (Math.Abs(dArea1 - dArea2) < 0.1)
         {
             IAugPolygonsArray topPolys = (IAugPolygonsArray)new DSCGEOMCOMLib.AugPolygonsArray();
             IAugPolygonsArray bottPolys = (IAugPolygonsArray)new DSCGEOMCOMLib.AugPolygonsArray();
@@ -802,6 +801,7 @@ public static class PlasticModulus
                     extremes.Add(extremeData);
                 }
 
+                extremes.Sort((a, b) => a.dAngle.CompareTo(b.dAngle));
                 for (int j = 0; j < extremes.Count; j++)
                 {
                     pts.Add(extremes[j].ptExtreme);
