@@ -211,7 +211,7 @@ namespace JointDesignUtils
                 if (file.Name.ToUpperInvariant().Contains(pictureType.ToUpperInvariant()))
                 {
                     pictureName = file.Name;
-                    Metafile img = new Metafile(pathString + "\\" + pictureName);
+                    using Metafile img = new Metafile(pathString + "\\" + pictureName);
                     long w = ((Image)img).Width;
                     long h = ((Image)img).Height;
 
@@ -238,20 +238,20 @@ namespace JointDesignUtils
                 if (file.Name.ToUpperInvariant().Contains(pictureType.ToUpperInvariant()))
                 {
                     pictureName = file.Name;
-                    Metafile img = new Metafile(pathString + "\\" + pictureName);
+                    using Metafile img = new Metafile(pathString + "\\" + pictureName);
 
 
                     int imageWidth = (int)(((Image)img).Width / allPic);
                     int imageHeight = (int)(((Image)img).Height / allPic);
 
                     // create a bitmap
-                    Bitmap red_square = new Bitmap(imageWidth, imageHeight);
+                    using Bitmap red_square = new Bitmap(imageWidth, imageHeight);
                     // get Graphics for the Bitmap
-                    Graphics gr = Graphics.FromImage(red_square);
+                    using Graphics gr = Graphics.FromImage(red_square);
                     // create a rectangle
                     Rectangle r = new Rectangle(0, 0, imageWidth, imageHeight);
                     // create a brush
-                    SolidBrush solidBrush = new SolidBrush(Color.White);
+                    using SolidBrush solidBrush = new SolidBrush(Color.White);
                     //  draw a rectangle on our graphics
                     gr.FillRectangle(solidBrush, r);
                     gr.DrawImage((Image)img, r);
