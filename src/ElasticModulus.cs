@@ -211,9 +211,7 @@ namespace JointDesignUtils
 
                 // The rectangle's inertia is taken off the outer section's about the net centroid,
                 // and the net inertia is divided by the outer extreme distance from that centroid.
-                double dfAreaOut = 0, dfAreaIn = 0;
-                augPoly.GetGravityCenter(ref dfAreaOut);
-                polyCroTemp.GetGravityCenter(ref dfAreaIn);
+                double dfAreaOut = augPoly.Area, dfAreaIn = polyCroTemp.Area;
                 double dfYc = (dfAreaOut * CorPoint.y - dfAreaIn * dfCorPoint.y) / (dfAreaOut - dfAreaIn);
 
                 yMax = Math.Max(augPoly.Extents.MaxPoint.y - dfYc, dfYc - augPoly.Extents.MinPoint.y);
