@@ -122,8 +122,8 @@ public static class BeamExtension
     }
 
     /// <summary>
-    /// Shear resistance 0.6·Fy·Av·ratio_X. EC3 uses zn = 1, and LRFD divides by 1.5 rather than the
-    /// 1.67 used elsewhere. Example: Fy 355, Av 1000 and ratio_X 1 give 213000 under EC3 and 142000
+    /// Shear resistance 0.6·Fy·Av·Cv. EC3 uses phi = 1, and LRFD divides by 1.5 rather than the
+    /// 1.67 used elsewhere. Example: Fy 355, Av 1000 and Cv 1 give 213000 under EC3 and 142000
     /// under LRFD. Section shapes other than I, IAsym and T leave Av at 0 and so return 0.
     /// </summary>
     public static double GetVR(this IBeam beam, eDesignEffortsStandard standard, IPoint3d ptInt)
@@ -133,7 +133,7 @@ public static class BeamExtension
         {
             Material mat = new Material(beam.Material.ToString());
 
-            double zn = 1;
+            double phi = 1;
             double f = 1.5;
             double Fy = mat.Fy;
             double E = mat.E;
@@ -148,78 +148,77 @@ public static class BeamExtension
             string sProf;
             profType.getSectionShape(out sProf);
 
-            double Yc_b = 0;
+            double h = 0;
             double tw = 0;
-            double Qnu_Av = 0;
-            double ratio_X = 0;
+            double Av = 0;
+            double Cv = 0;
             switch (sProf)
             {
                 case "I":
                 case "IAsym":
-                    Yc_b = profType.getGeometricalDataAtPoint(eProfCommonData.eProfCommonData_Prof_bw, ptProf);
+                    h = profType.getGeometricalDataAtPoint(eProfCommonData.eProfCommonData_Prof_bw, ptProf);
                     tw = profType.getGeometricalDataAtPoint(eProfCommonData.eProfCommonData_Prof_tw, ptProf);
-                    ratio_X = 1;
+                    Cv = 1;
                     ProfileData myInWebProfData = new ProfileData(beam, ptInt);
-                    Qnu_Av = myInWebProfData.ShearArea;
-                    double Knu_b = 5;
+                    Av = myInWebProfData.ShearArea;
+                    double kv = 5;
                     // Returns before the slenderness ratios below divide by tw.
                     if (Utils.Equals(tw, 0) || tw < 0)
                     {
                         return 0;
                     }
-                    // Up to 1.10·√(Knu_b·E/Fy) the factor stays 1; only more slender webs lower
-                    // ratio_X.
-                    if (Utils.Equals(Yc_b / tw, 2.24 * Math.Sqrt(E / Fy)) || Yc_b / tw < 2.24 * Math.Sqrt(E / Fy))
+                    // Up to 1.10·√(kv·E/Fy) the factor stays 1; only more slender webs lower Cv.
+                    if (Utils.Equals(h / tw, 2.24 * Math.Sqrt(E / Fy)) || h / tw < 2.24 * Math.Sqrt(E / Fy))
                     {
-                        ratio_X = 1;
+                        Cv = 1;
                     }
-                    else if (Utils.Equals(Yc_b / tw, 1.10 * Math.Sqrt(Knu_b * E / Fy)) || Yc_b / tw < 1.10 * Math.Sqrt(Knu_b * E / Fy))
+                    else if (Utils.Equals(h / tw, 1.10 * Math.Sqrt(kv * E / Fy)) || h / tw < 1.10 * Math.Sqrt(kv * E / Fy))
                     {
-                        ratio_X = 1;
+                        Cv = 1;
                     }
-                    else if (1.37 * Math.Sqrt(Knu_b * E / Fy) > Yc_b / tw)
+                    else if (1.37 * Math.Sqrt(kv * E / Fy) > h / tw)
                     {
-                        ratio_X = 1.10 * Math.Sqrt(Knu_b * E / Fy) / (Yc_b / tw);
+                        Cv = 1.10 * Math.Sqrt(kv * E / Fy) / (h / tw);
                     }
                     else
                     {
-                        ratio_X = 1.51 * E * Knu_b / (Math.Pow(Yc_b / tw, 2) * Fy);
+                        Cv = 1.51 * E * kv / (Math.Pow(h / tw, 2) * Fy);
                     }
                         break;
 
                 case "T":
-                    Yc_b = profType.getGeometricalDataAtPoint(eProfCommonData.eProfCommonData_Prof_bw, ptProf);
+                    h = profType.getGeometricalDataAtPoint(eProfCommonData.eProfCommonData_Prof_bw, ptProf);
                     tw = profType.getGeometricalDataAtPoint(eProfCommonData.eProfCommonData_Prof_tw, ptProf);
-                    ratio_X = 1;
+                    Cv = 1;
                     ProfileData myInWebProfData_T = new ProfileData(beam, ptInt);
-                    Qnu_Av = myInWebProfData_T.ShearArea;
-                    double Knu_bT = 1.2;
+                    Av = myInWebProfData_T.ShearArea;
+                    double kvT = 1.2;
                     if (Utils.Equals(tw, 0) || tw < 0)
                     {
                         return 0;
                     }
-                    if (Utils.Equals(Yc_b / tw, 1.10 * Math.Sqrt(Knu_bT * E / Fy)) || Yc_b / tw < 1.10 * Math.Sqrt(Knu_bT * E / Fy))
+                    if (Utils.Equals(h / tw, 1.10 * Math.Sqrt(kvT * E / Fy)) || h / tw < 1.10 * Math.Sqrt(kvT * E / Fy))
                     {
-                        ratio_X = 1;
+                        Cv = 1;
                     }
-                    else if (1.37 * Math.Sqrt(Knu_bT * E / Fy) > Yc_b / tw)
+                    else if (1.37 * Math.Sqrt(kvT * E / Fy) > h / tw)
                     {
-                        ratio_X = 1.10 * Math.Sqrt(Knu_bT * E / Fy) / (Yc_b / tw);
+                        Cv = 1.10 * Math.Sqrt(kvT * E / Fy) / (h / tw);
                     }
                     else
                     {
-                        ratio_X = 1.51 * E * Knu_bT / (Math.Pow(Yc_b / tw, 2) * Fy);
+                        Cv = 1.51 * E * kvT / (Math.Pow(h / tw, 2) * Fy);
                     }
                     break;
             }
 
             if (standard == eDesignEffortsStandard.eDesignEffortsStandard_EC3)
             {
-                V = zn * 0.6 * Fy * Qnu_Av * ratio_X; // [N]
+                V = phi * 0.6 * Fy * Av * Cv; // [N]
             }
             if (standard == eDesignEffortsStandard.eDesignEffortsStandard_LRFD)
             {
-                V = (0.6 * Fy * Qnu_Av * ratio_X) / f;
+                V = (0.6 * Fy * Av * Cv) / f;
             }
         }
         return V;
@@ -236,9 +235,8 @@ public static class BeamExtension
         if (beam != null)
         {
             ProfileData myProfData = new ProfileData(beam, ptInt);
-            double ProfArea = myProfData.SectionalArea;
             Material mat = new Material(beam.Material.ToString());
-            double A = ProfArea;
+            double A = myProfData.SectionalArea;
             double Fy = mat.Fy;
             if (standard == eDesignEffortsStandard.eDesignEffortsStandard_EC3)
             {

@@ -181,8 +181,8 @@ namespace JointDesignUtils
                         }
                         // This is the clear web height between the flanges, h - tf1 - tf2. For
                         // example, 300 - 10 - 12 = 278.
-                        double _dInherWidth = m_dHeight - (m_dTopFlangeThickness + m_dBottomFlangeThickness);
-                        dShearArea = q * (_dInherWidth * m_dWebThickness);
+                        double _dClearWebHeight = m_dHeight - (m_dTopFlangeThickness + m_dBottomFlangeThickness);
+                        dShearArea = q * (_dClearWebHeight * m_dWebThickness);
                     }
                     break;
             }
@@ -262,30 +262,30 @@ namespace JointDesignUtils
         /// </summary>
         private void CalculateSomeParameters(IBeam beam, IPoint3d ptInt)
         {
-            var _ptrPP = beam.getProfType();
+            var _profType = beam.getProfType();
             // The table value comes first. The area, plastic modulus and inertia each fall back to
             // the contour polygon only when the table gives zero.
-            m_dSectionalArea = _ptrPP.getDSTVValues().a;
-            m_dMomentOfInertia = Utils.getMomentOfInertia(_ptrPP);
-            m_dSectionPlasticModulus = PlasticModulus.GetPlasticCrossSectModulus(_ptrPP, true);
+            m_dSectionalArea = _profType.getDSTVValues().a;
+            m_dMomentOfInertia = Utils.getMomentOfInertia(_profType);
+            m_dSectionPlasticModulus = PlasticModulus.GetPlasticCrossSectModulus(_profType, true);
 
-            var _aPoint = GetBeamFullContourAtPoint(ptInt, beam);
+            var _contour = GetBeamFullContourAtPoint(ptInt, beam);
             if (Utils.Equals(m_dSectionalArea, 0))
             {
-                m_dSectionalArea = _aPoint.Area;
+                m_dSectionalArea = _contour.Area;
             }
             if (Utils.Equals(m_dSectionPlasticModulus, 0))
             {
-                ModuleData _modulus = new ModuleData(_aPoint, m_strSectionType,
+                ModuleData _modulus = new ModuleData(_contour, m_strSectionType,
                     Math.Max(m_dTopFlangeThickness, m_dBottomFlangeThickness));
                 m_dSectionPlasticModulus = PlasticModulus.GetPlasticModulus(_modulus);
             }
             if (Utils.Equals(m_dMomentOfInertia, 0))
             {
                 IPoint3d ptCenter;
-                double dMinMoment, dMaxMoment;
+                double dMomentX, dProductMoment;
                 // Only the second moment returned is kept as the moment of inertia.
-                _aPoint.GetMomentsOfInertia(out dMinMoment, out m_dMomentOfInertia, out dMaxMoment, out ptCenter);
+                _contour.GetMomentsOfInertia(out dMomentX, out m_dMomentOfInertia, out dProductMoment, out ptCenter);
             }
             // On kASBeam parts, lines along the Y and Z axes go through the closest point on the
             // system line. Exactly four hits per line means two walls are crossed. After sorting,
@@ -348,18 +348,18 @@ namespace JointDesignUtils
 
             // The first polygon is taken as the outer contour and the rest are added to it. When
             // nothing is found, an empty polygon is returned and it is not transformed.
-            var _aPoint = beam.getOuterAugPolygonsAtPlane(eBodyContext.kNormal, _Plane, ptInt, 0.000001);
+            var _polygons = beam.getOuterAugPolygonsAtPlane(eBodyContext.kNormal, _Plane, ptInt, 0.000001);
             IAugPolygon3d _res = (IAugPolygon3d)new DSCGEOMCOMLib.AugPolygon3d();
-            if (_aPoint.Count > 0)
+            if (_polygons.Count > 0)
             {
-                _res.setFrom(_aPoint[0]);
-                if (_aPoint.Count > 1)
+                _res.setFrom(_polygons[0]);
+                if (_polygons.Count > 1)
                 {
-                    var _outPolygon2 = (IAugPolygonsArray)new DSCGEOMCOMLib.AugPolygonsArray();
-                    for (int nPos = 1; nPos < _aPoint.Count; ++nPos)
-                        _outPolygon2.Add(_aPoint[nPos]);
+                    var _otherPolygons = (IAugPolygonsArray)new DSCGEOMCOMLib.AugPolygonsArray();
+                    for (int nPos = 1; nPos < _polygons.Count; ++nPos)
+                        _otherPolygons.Add(_polygons[nPos]);
 
-                    _res.AddPolygons(_outPolygon2);
+                    _res.AddPolygons(_otherPolygons);
                 }
                 // The contour is moved into profile coordinates so its area and moments are
                 // profile-local.
@@ -403,12 +403,10 @@ namespace JointDesignUtils
         /// </summary>
         public static string LoadString(string ResourceKey, bool bEC3)
         {
-            string text2;
             if (bEC3)
-                text2 = AstorJointsCalculation.Instance.getResourceValueEC3(ResourceKey);
+                return AstorJointsCalculation.Instance.getResourceValueEC3(ResourceKey);
             else
-                text2 = AstorJointsCalculation.Instance.getResourceValue(ResourceKey);
-            return text2;
+                return AstorJointsCalculation.Instance.getResourceValue(ResourceKey);
         }
     }
     /// <summary>
