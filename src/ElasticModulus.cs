@@ -18,7 +18,7 @@ namespace JointDesignUtils
     {
          public static double GetElasticModulus(IBeam beam, double dfTopCut, double dfBottomCut, IPoint3d ptInt)
          {
-            double Ix = 0;
+            double Wel = 0;
 
             IPlane plane = new plane();
             // The cutting plane passes through ptInt and is normal to the beam's start X axis, so
@@ -56,7 +56,7 @@ namespace JointDesignUtils
                IAugPolygon3d polyTempTop = new AugPolygon3d();
                IAugPolygon3d polyTempBot = new AugPolygon3d();
 
-               IAugPolygon3d polyCroTemp = new AugPolygon3d();
+               IAugPolygon3d polyInner = new AugPolygon3d();
 
             // For beam objects only, a rectangle is built from the inner intersection distances
             // along the mid Y and Z axes; its inertia is later taken off the outer
@@ -103,23 +103,23 @@ namespace JointDesignUtils
                     PtTemp3.Create(xLen / 2.0, -yLen / 2.0, 0);
                     PtTemp4.Create(-xLen / 2.0, -yLen / 2.0, 0);
 
-                    polyCroTemp.AppendVertex(PtTemp1);
-                    polyCroTemp.AppendVertex(PtTemp2);
-                    polyCroTemp.AppendVertex(PtTemp3);
-                    polyCroTemp.AppendVertex(PtTemp4);
+                    polyInner.AppendVertex(PtTemp1);
+                    polyInner.AppendVertex(PtTemp2);
+                    polyInner.AppendVertex(PtTemp3);
+                    polyInner.AppendVertex(PtTemp4);
                 }
             }
               
 
                
 
-            IPoint3d PtTemp = new Point3d();
+            IPoint3d PtStrip1 = new Point3d();
 
-            IPoint3d PtTempBot1 = new Point3d();
+            IPoint3d PtStrip2 = new Point3d();
 
-            IPoint3d PtTempBot2 = new Point3d();
+            IPoint3d PtStrip3 = new Point3d();
 
-            IPoint3d PtTempBot3 = new Point3d();
+            IPoint3d PtStrip4 = new Point3d();
 
 
             // The strip reaches 1 unit past the extents on three sides so the subtraction removes
@@ -128,21 +128,21 @@ namespace JointDesignUtils
             if (dfTopCut > 0.0 && !(Utils.Equals(dfTopCut, 0.0)))
             {
 
-                PtTemp.Create(augPoly.Extents.MaxPoint.x + 1, augPoly.Extents.MaxPoint.y + 1, 0);
+                PtStrip1.Create(augPoly.Extents.MaxPoint.x + 1, augPoly.Extents.MaxPoint.y + 1, 0);
 
-                PtTempBot1.Create(augPoly.Extents.MinPoint.x - 1, augPoly.Extents.MaxPoint.y + 1, 0);
+                PtStrip2.Create(augPoly.Extents.MinPoint.x - 1, augPoly.Extents.MaxPoint.y + 1, 0);
 
-                PtTempBot2.Create(augPoly.Extents.MinPoint.x - 1, augPoly.Extents.MaxPoint.y - dfTopCut, 0);
+                PtStrip3.Create(augPoly.Extents.MinPoint.x - 1, augPoly.Extents.MaxPoint.y - dfTopCut, 0);
 
-                PtTempBot3.Create(augPoly.Extents.MaxPoint.x + 1, augPoly.Extents.MaxPoint.y - dfTopCut, 0);
+                PtStrip4.Create(augPoly.Extents.MaxPoint.x + 1, augPoly.Extents.MaxPoint.y - dfTopCut, 0);
 
-                polyTempTop.AppendVertex(PtTemp);
+                polyTempTop.AppendVertex(PtStrip1);
 
-                polyTempTop.AppendVertex(PtTempBot1);
+                polyTempTop.AppendVertex(PtStrip2);
 
-                polyTempTop.AppendVertex(PtTempBot2);
+                polyTempTop.AppendVertex(PtStrip3);
 
-                polyTempTop.AppendVertex(PtTempBot3);
+                polyTempTop.AppendVertex(PtStrip4);
 
                 IAugPolygonsArray polyArrTrim = augPoly.Subtract(polyTempTop, 0);
 
@@ -152,12 +152,12 @@ namespace JointDesignUtils
 
                 // The inner rectangle is cut with the same strip so the two moduli stay
                 // consistent.
-                if (polyCroTemp.Validity == ePolyValidity.kPolyValid)
+                if (polyInner.Validity == ePolyValidity.kPolyValid)
                 {
-                    polyArrTrim = polyCroTemp.Subtract(polyTempTop, 0);
+                    polyArrTrim = polyInner.Subtract(polyTempTop, 0);
 
                     if (polyArrTrim.Count > 0)
-                        polyCroTemp = polyArrTrim[0];
+                        polyInner = polyArrTrim[0];
                 }
             }
 
@@ -166,59 +166,59 @@ namespace JointDesignUtils
             if (dfBottomCut > 0.0 && !(Utils.Equals(dfBottomCut, 0.0)))
             {
 
-                PtTemp.Create(augPoly.Extents.MinPoint.x - 1, augPoly.Extents.MinPoint.y - 1, 0);
+                PtStrip1.Create(augPoly.Extents.MinPoint.x - 1, augPoly.Extents.MinPoint.y - 1, 0);
 
-                PtTempBot1.Create(augPoly.Extents.MaxPoint.x + 1, augPoly.Extents.MinPoint.y - 1, 0);
+                PtStrip2.Create(augPoly.Extents.MaxPoint.x + 1, augPoly.Extents.MinPoint.y - 1, 0);
 
-                PtTempBot2.Create(augPoly.Extents.MaxPoint.x + 1, augPoly.Extents.MinPoint.y + dfBottomCut, 0);
+                PtStrip3.Create(augPoly.Extents.MaxPoint.x + 1, augPoly.Extents.MinPoint.y + dfBottomCut, 0);
 
-                PtTempBot3.Create(augPoly.Extents.MinPoint.x - 1, augPoly.Extents.MinPoint.y + dfBottomCut, 0);
+                PtStrip4.Create(augPoly.Extents.MinPoint.x - 1, augPoly.Extents.MinPoint.y + dfBottomCut, 0);
 
-                polyTempBot.AppendVertex(PtTemp);
+                polyTempBot.AppendVertex(PtStrip1);
 
-                polyTempBot.AppendVertex(PtTempBot1);
+                polyTempBot.AppendVertex(PtStrip2);
 
-                polyTempBot.AppendVertex(PtTempBot2);
+                polyTempBot.AppendVertex(PtStrip3);
 
-                polyTempBot.AppendVertex(PtTempBot3);
+                polyTempBot.AppendVertex(PtStrip4);
 
                 IAugPolygonsArray polyArrTrim = augPoly.Subtract(polyTempBot, 0);
 
                 if (polyArrTrim.Count > 0)
                     augPoly = polyArrTrim[0];
 
-                if (polyCroTemp.Validity == ePolyValidity.kPolyValid)
+                if (polyInner.Validity == ePolyValidity.kPolyValid)
                 {
-                    polyArrTrim = polyCroTemp.Subtract(polyTempBot, 0);
+                    polyArrTrim = polyInner.Subtract(polyTempBot, 0);
 
                     if (polyArrTrim.Count > 0)
-                        polyCroTemp = polyArrTrim[0];
+                        polyInner = polyArrTrim[0];
                 }
             }
 
-            augPoly.GetMomentsOfInertia(out double pfIx, out double pfIy, out double pfCXY, out IPoint3d CorPoint);
+            augPoly.GetMomentsOfInertia(out double pfIx, out double pfIy, out double pfCXY, out IPoint3d ptCentroid);
 
             // The extreme fibre distance is the larger of the two distances from the centroid,
             // e.g. extents 130 and -150 with centroid at -10 give 140.
-            double yMax = Math.Max(augPoly.Extents.MaxPoint.y - CorPoint.y, CorPoint.y - augPoly.Extents.MinPoint.y);
+            double yMax = Math.Max(augPoly.Extents.MaxPoint.y - ptCentroid.y, ptCentroid.y - augPoly.Extents.MinPoint.y);
 
-            Ix = pfIx / yMax;
+            Wel = pfIx / yMax;
 
-            if(polyCroTemp.Validity == ePolyValidity.kPolyValid)
+            if(polyInner.Validity == ePolyValidity.kPolyValid)
             {
-                polyCroTemp.GetMomentsOfInertia(out double dfIx, out double dfIy, out double dfCXY, out
-                                     IPoint3d dfCorPoint);
+                polyInner.GetMomentsOfInertia(out double dfIx, out double dfIy, out double dfCXY, out
+                                     IPoint3d ptInnerCentroid);
 
                 // The rectangle's inertia is taken off the outer section's about the net centroid,
                 // and the net inertia is divided by the outer extreme distance from that centroid.
-                double dfAreaOut = augPoly.Area, dfAreaIn = polyCroTemp.Area;
-                double dfYc = (dfAreaOut * CorPoint.y - dfAreaIn * dfCorPoint.y) / (dfAreaOut - dfAreaIn);
+                double dfAreaOut = augPoly.Area, dfAreaIn = polyInner.Area;
+                double dfYc = (dfAreaOut * ptCentroid.y - dfAreaIn * ptInnerCentroid.y) / (dfAreaOut - dfAreaIn);
 
                 yMax = Math.Max(augPoly.Extents.MaxPoint.y - dfYc, dfYc - augPoly.Extents.MinPoint.y);
 
-                Ix = (pfIx + dfAreaOut * Math.Pow(CorPoint.y - dfYc, 2) - dfIx - dfAreaIn * Math.Pow(dfCorPoint.y - dfYc, 2)) / yMax;
+                Wel = (pfIx + dfAreaOut * Math.Pow(ptCentroid.y - dfYc, 2) - dfIx - dfAreaIn * Math.Pow(ptInnerCentroid.y - dfYc, 2)) / yMax;
             }
-            return Ix;
+            return Wel;
          }
     }
 }

@@ -50,18 +50,18 @@ public static class PlasticModulus
         IPlane pl = (IPlane)new DSCGEOMCOMLib.plane();
         pl.CreateFromPointAndNormal(ptInt, beam.PhysicalCSStart.XAxis);
 
-        IAugPolygonsArray ry = beam.getOuterAugPolygonsAtPlane(eBodyContext.kNormal, pl, ptInt, 1e-06);
+        IAugPolygonsArray polys = beam.getOuterAugPolygonsAtPlane(eBodyContext.kNormal, pl, ptInt, 1e-06);
 
         IAugPolygon3d profilePolygon = (IAugPolygon3d)new DSCGEOMCOMLib.AugPolygon3d();
-        if (ry.Count != 0)
+        if (polys.Count != 0)
         {
-            profilePolygon.setFrom(ry[0]);
-            if (ry.Count > 1)
+            profilePolygon.setFrom(polys[0]);
+            if (polys.Count > 1)
             {
                 IAugPolygonsArray aryTmp = (IAugPolygonsArray)new DSCGEOMCOMLib.AugPolygonsArray();
-                for (int i = 1; i < ry.Count; i++)
+                for (int i = 1; i < polys.Count; i++)
                 {
-                    aryTmp.Add(ry[i]);
+                    aryTmp.Add(polys[i]);
                 }
                 profilePolygon.AddPolygons(aryTmp);
             }
@@ -76,14 +76,14 @@ public static class PlasticModulus
 
         if (beam.IsKindOf(eClassType.kIBeamItf))
         {
-            IAstModeler ama = beam.getAstModeler(eBodyContext.kUnlimited);
+            IAstModeler modeler = beam.getAstModeler(eBodyContext.kUnlimited);
             ILine3d ln1 = (ILine3d)new DSCGEOMCOMLib.Line3d();
             ILine3d ln2 = (ILine3d)new DSCGEOMCOMLib.Line3d();
             IPoint3d ptStart = beam.getClosestPointToSystemline(ptInt, true);
             ln1.CreateFromVectorAndPoint(ptStart, beam.PhysicalCSMid.YAxis);
             ln2.CreateFromVectorAndPoint(ptStart, beam.PhysicalCSMid.ZAxis);
-            IPoint3dArray pts1 = ama.intersectWithLine(ln1);
-            IPoint3dArray pts2 = ama.intersectWithLine(ln2);
+            IPoint3dArray pts1 = modeler.intersectWithLine(ln1);
+            IPoint3dArray pts2 = modeler.intersectWithLine(ln2);
             // Four hits along each axis are expected for an I-section: the outer faces and the
             // inner faces. The inner pair, at indices 1 and 2, gives the clear width and height
             // between the flanges and webs.
@@ -233,9 +233,7 @@ public static class PlasticModulus
         polygon.AppendNewVertex(vtx, vInfo);
         polygon.Reinitialize(true);
 
-        ModuleData data = new(polygon);
-        double dfWpl4Haunch = GetPlasticModulus(data);
-        return dfWpl4Haunch;
+        return GetPlasticModulus(new ModuleData(polygon));
     }
 
     /// <summary>
@@ -942,7 +940,7 @@ public static class PlasticModulus
         polygons.RemoveAll(removePredicate);
     }
 
-    private static void GetPolygonsFromArea(IPoint3dArray pts, IVertexInfoArray nfo, Area ha, double tol, ref List<IAugPolygon3d> polysArray)
+    private static void GetPolygonsFromArea(IPoint3dArray pts, IVertexInfoArray nfo, Area slab, double tol, ref List<IAugPolygon3d> polysArray)
     {
         IVector3d posX = (IVector3d)new DSCGEOMCOMLib.Vector3d();
         IVector3d posZ = (IVector3d)new DSCGEOMCOMLib.Vector3d();
@@ -952,7 +950,7 @@ public static class PlasticModulus
         posZ.Create(0, 1, 0);
         posZ.Create(0, 0, 1);
 
-        int num_edges = ha.edgesIndices.Count;
+        int num_edges = slab.edgesIndices.Count;
 
         // A slab needs an even number of active edges, at least two, to be split into top and
         // bottom pairs.
@@ -973,7 +971,7 @@ public static class PlasticModulus
                 endPnts[i] = (IPoint3d)new DSCGEOMCOMLib.Point3d();
                 infos[i] = (IVertexInfo)new DSCGEOMCOMLib.vertexInfo();
 
-                int edgeIdx = ha.edgesIndices[i];
+                int edgeIdx = slab.edgesIndices[i];
 
                 IPoint3d pS = (IPoint3d)new DSCGEOMCOMLib.Point3d();
                 IPoint3d pE = (IPoint3d)new DSCGEOMCOMLib.Point3d();
@@ -996,10 +994,10 @@ public static class PlasticModulus
                 }
                 infos[i].setFrom(nf);
 
-                sectPnts[i].x = ha.dStart;
-                endPnts[i].x = ha.dEnd;
-                sectPnts[i].y = EvaluateYOnEdge(pS, pE, nf, ha.dStart, 1e-06);
-                endPnts[i].y = EvaluateYOnEdge(pS, pE, nf, ha.dEnd, 1e-06);
+                sectPnts[i].x = slab.dStart;
+                endPnts[i].x = slab.dEnd;
+                sectPnts[i].y = EvaluateYOnEdge(pS, pE, nf, slab.dStart, 1e-06);
+                endPnts[i].y = EvaluateYOnEdge(pS, pE, nf, slab.dEnd, 1e-06);
                 endPnts[i].z = 0;
                 sectPnts[i].z = 0;
             }
@@ -1061,24 +1059,24 @@ public static class PlasticModulus
             }
 
             IVertexInfo empty = (IVertexInfo)new DSCGEOMCOMLib.vertexInfo();
-            IAugPolyline3d param_name = (IAugPolyline3d)new DSCGEOMCOMLib.AugPolyline3d();
-            param_name.AppendNewVertex(sectPnts[0], infos[0]);
-            param_name.AppendNewVertex(endPnts[0], empty);
+            IAugPolyline3d polyline = (IAugPolyline3d)new DSCGEOMCOMLib.AugPolyline3d();
+            polyline.AppendNewVertex(sectPnts[0], infos[0]);
+            polyline.AppendNewVertex(endPnts[0], empty);
             // The second edge is walked backwards, so its arc direction is reversed.
             infos[1].Normal.Multiply(-1);
-            param_name.AppendNewVertex(endPnts[1], infos[1]);
-            param_name.AppendNewVertex(sectPnts[1], empty);
-            polysArray.Add(param_name.CreatePolygon());
+            polyline.AppendNewVertex(endPnts[1], infos[1]);
+            polyline.AppendNewVertex(sectPnts[1], empty);
+            polysArray.Add(polyline.CreatePolygon());
             return;
         }
 
         EdgeHeight[] heights = new EdgeHeight[num_edges];
         int nPtsCount = pts.Count;
-        double dmiddle = (ha.dStart + ha.dEnd) / 2;
+        double dmiddle = (slab.dStart + slab.dEnd) / 2;
         for (int i = 0; i < num_edges; i++)
         {
             EdgeHeight data;
-            int edgeIndex = ha.edgesIndices[i];
+            int edgeIndex = slab.edgesIndices[i];
             data.nEdgeIndex = edgeIndex;
             IPoint3d pS = (IPoint3d)new DSCGEOMCOMLib.Point3d();
             pS.setFrom(pts[edgeIndex]);
@@ -1096,8 +1094,8 @@ public static class PlasticModulus
         {
             Area arTmp;
             arTmp.edgesIndices = [];
-            arTmp.dStart = ha.dStart;
-            arTmp.dEnd = ha.dEnd;
+            arTmp.dStart = slab.dStart;
+            arTmp.dEnd = slab.dEnd;
             arTmp.edgesIndices.Add(heights[i++].nEdgeIndex);
             arTmp.edgesIndices.Add(heights[i].nEdgeIndex);
 
@@ -1105,7 +1103,7 @@ public static class PlasticModulus
         }
     }
 
-    ///* calculate y at x position */
+    // calculate y at x position
     private static double EvaluateYOnEdge(IPoint3d ptSt, IPoint3d ptEn, IVertexInfo vi, double dXVal, double tol)
     {
         if (vi.Type == eVertexInfoType.kStraight)
