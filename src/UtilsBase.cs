@@ -197,31 +197,26 @@ namespace JointDesignUtils
 
             FileInfo[] files = dir.GetFiles("*.emf");
 
-            // First pass: allPic becomes the largest of width/600 and height/600 over all matching
+            // First pass: scale becomes the largest of width/600 and height/600 over all matching
             // pictures, so the biggest side of the biggest picture maps to 600 px. Example:
-            // 1800x900 and 1200x2400 give allPic 4, drawn as 450x225 and 300x600.
-            int maxPic = 600;
-            double allPic = 0;
+            // 1800x900 and 1200x2400 give scale 4, drawn as 450x225 and 300x600.
+            int maxSize = 600;
+            double scale = 0;
 
             foreach (FileInfo file in files)
             {
 
-                string pictureName = "";
-
                 if (file.Name.ToUpperInvariant().Contains(pictureType.ToUpperInvariant()))
                 {
-                    pictureName = file.Name;
-                    using Metafile img = new Metafile(pathString + "\\" + pictureName);
-                    long w = ((Image)img).Width;
-                    long h = ((Image)img).Height;
+                    using Metafile img = new Metafile(pathString + "\\" + file.Name);
 
-                    double width = (double)w / maxPic;
-                    if (width > allPic)
-                        allPic = width;
+                    double ratio = (double)img.Width / maxSize;
+                    if (ratio > scale)
+                        scale = ratio;
 
-                    width = (double)h / maxPic;
-                    if (width > allPic)
-                        allPic = width;
+                    ratio = (double)img.Height / maxSize;
+                    if (ratio > scale)
+                        scale = ratio;
 
 
                 }
@@ -229,32 +224,29 @@ namespace JointDesignUtils
 
             }
             // Second pass draws each match scaled by the common factor so all pictures of one type
-            // share the same scale. If no file matches, allPic stays 0 and this loop does nothing.
+            // share the same scale. If no file matches, scale stays 0 and this loop does nothing.
             int indexImg = 1;
             foreach (FileInfo file in files)
             {
-                string pictureName = "";
-
                 if (file.Name.ToUpperInvariant().Contains(pictureType.ToUpperInvariant()))
                 {
-                    pictureName = file.Name;
-                    using Metafile img = new Metafile(pathString + "\\" + pictureName);
+                    using Metafile img = new Metafile(pathString + "\\" + file.Name);
 
 
-                    int imageWidth = (int)(((Image)img).Width / allPic);
-                    int imageHeight = (int)(((Image)img).Height / allPic);
+                    int imageWidth = (int)(img.Width / scale);
+                    int imageHeight = (int)(img.Height / scale);
 
                     // create a bitmap
-                    using Bitmap red_square = new Bitmap(imageWidth, imageHeight);
+                    using Bitmap bitmap = new Bitmap(imageWidth, imageHeight);
                     // get Graphics for the Bitmap
-                    using Graphics gr = Graphics.FromImage(red_square);
+                    using Graphics gr = Graphics.FromImage(bitmap);
                     // create a rectangle
                     Rectangle r = new Rectangle(0, 0, imageWidth, imageHeight);
                     // create a brush
                     using SolidBrush solidBrush = new SolidBrush(Color.White);
                     //  draw a rectangle on our graphics
                     gr.FillRectangle(solidBrush, r);
-                    gr.DrawImage((Image)img, r);
+                    gr.DrawImage(img, r);
 
                     // save image
                     string extension = ".bmp";
@@ -263,15 +255,12 @@ namespace JointDesignUtils
                     if (reportFormat == eDetailedReportFormat.HTML)
                         extension = ".jpg";
 
-                    string pictureFileName = fileName + "_" +  pictureType;
-                    string sIndex = "";
-                    sIndex = string.Format("{0}", indexImg);
-                    pictureFileName = pictureFileName + "_" + sIndex + extension;
+                    string pictureFileName = fileName + "_" + pictureType + "_" + indexImg + extension;
 
 
                     if (reportFormat == eDetailedReportFormat.HTML)
-                        red_square.Save(pictureFileName, ImageFormat.Jpeg);
-                    else red_square.Save(pictureFileName, ImageFormat.Bmp);
+                        bitmap.Save(pictureFileName, ImageFormat.Jpeg);
+                    else bitmap.Save(pictureFileName, ImageFormat.Bmp);
 
                     if (File.Exists(pictureFileName))
                     {
@@ -635,9 +624,9 @@ namespace JointDesignUtils
                     string boltGrade = string.Empty;
                     double boltDiameter = 0;
                     double area = 0;
-                    string aux = string.Empty;
+                    string blank = string.Empty;
                     if (!Char.IsWhiteSpace(description[description.Length - 1]))
-                        aux = " ";
+                        blank = " ";
 
                     // A parameter that is not found gives null here, and the GetType calls below
                     // then throw; the catch turns that into ok = false.
@@ -657,7 +646,7 @@ namespace JointDesignUtils
                             // e.g. 1, 2, 3, 3, 2 gives 2 * 10 = 20. Only taken when all five
                             // parameters are boxed ints; any other type leaves ok false.
                             int totalBoltNumbers = (((int)boltDim + 1) * ((int)nlines + (int)boltsLine1 + (int)boltsLine2 + (int)boltsLine3));
-                            string descr = description + aux + genericString.Format(getStringFormula(0), totalBoltNumbers);
+                            string descr = description + blank + genericString.Format(getStringFormula(0), totalBoltNumbers);
                             report.AddParagraph(descr);
                             ok = true;
                         }
@@ -677,7 +666,7 @@ namespace JointDesignUtils
                         // the diameter, and shown only when the expression contains "(As)"
                         // (case-insensitive).
                         Utils.getBoltTensileStressArea(wordsp[1].word, boltDiameter, out area);
-                        string fieldParameter = description + aux + genericString.Format(getStringFormula(1), boltDiameter);
+                        string fieldParameter = description + blank + genericString.Format(getStringFormula(1), boltDiameter);
                         fieldParameter += " " + boltGrade;
                         if (allWords.ToLowerInvariant().Contains("(as)"))
                             fieldParameter += " (As = " + genericString.Format("{0:Area}", area) + ")";
@@ -735,7 +724,7 @@ namespace JointDesignUtils
         /// </summary>
         private static List<Word> GetWords(string input)
         {
-            string aux = string.Empty;
+            string token = string.Empty;
             List<Word> oWord = new List<Word>();           
 
             // Stops one char early because input[j + 1] is read for the 'x' test; the last char is
@@ -745,20 +734,20 @@ namespace JointDesignUtils
                 if ((char.IsLetterOrDigit(input[j]) || input[j] == '_') &&
                     (input[j] != 'x' || !IsUppercase(input[j + 1].ToString())))
                 {
-                    aux += input[j];
+                    token += input[j];
                 }
-                else if(aux.Length >0)
+                else if(token.Length >0)
                 {
                     // Runs under 3 chars are treated as literals (numbers such as "2" or "10"), so
                     // the separator is appended to them instead of becoming a separate token.
-                    if (aux.Length < 3)
-                        oWord.Add(new Word(aux += input[j], false));
+                    if (token.Length < 3)
+                        oWord.Add(new Word(token += input[j], false));
                     else
                     {
-                        oWord.Add(new Word(aux, true));
+                        oWord.Add(new Word(token, true));
                         oWord.Add(new Word(input[j].ToString(), false));
                     }
-                    aux = string.Empty;
+                    token = string.Empty;
                 }
                 else 
                 {
@@ -776,11 +765,11 @@ namespace JointDesignUtils
                 if (j == input.Length - 2)
                 {
                     if (char.IsLetterOrDigit(input[j + 1]))
-                        oWord.Add(new Word(aux += input[j + 1], true));
+                        oWord.Add(new Word(token += input[j + 1], true));
                     else
                     {
-                        if (aux.Length > 0)
-                            oWord.Add(new Word(aux, true));
+                        if (token.Length > 0)
+                            oWord.Add(new Word(token, true));
                         oWord.Add(new Word(input[j + 1].ToString(),false));
                     }
                 }
