@@ -334,13 +334,13 @@ namespace JointDesignUtils
                                 }
                                 else fieldParameter += lWords[p].word;
                             }
-                            MathEvaluator s = new MathEvaluator();
-                            s.Parse(fieldParameter);
-                            s.Infix2Postfix();
-                            s.EvaluatePostfix();
-                            if (!s.Error)
+                            MathEvaluator evaluator = new MathEvaluator();
+                            evaluator.Parse(fieldParameter);
+                            evaluator.Infix2Postfix();
+                            evaluator.EvaluatePostfix();
+                            if (!evaluator.Error)
                             {
-                                fieldParameter = s.Result.ToString();
+                                fieldParameter = evaluator.Result.ToString();
                             }
                             report.AddParagraph(valueDescriptions[i] + blank + fieldParameter);
                         }

@@ -8,7 +8,7 @@ using AstSTEELAUTOMATIONLib;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using Xunit;
 
-#pragma warning disable CA1416 // the picture job is marked windows-only; libgdiplus runs it here
+#pragma warning disable CA1416 // the picture writer is marked windows-only; libgdiplus runs it here
 
 namespace JointDesignUtils.Tests
 {
